@@ -240,9 +240,9 @@ public class Settings : Page
 
 	public void ChangeWrittenLearnPercent ()
 	{
-		// The field holds a trailing "%", so this parse fails and falls back to 20 unless the user
-		// retyped a bare number; valid values are clamped to 0..50.
-		var parsed = int.TryParse (percentToWrittenLearn.text, out percent);
+		// The field shows a trailing "%", which the parse leaves out; text that is not a number
+		// falls back to 20, and valid values are clamped to 0..50.
+		var parsed = int.TryParse (percentToWrittenLearn.text.TrimEnd ('%'), out percent);
 
 		if (parsed) {
 
