@@ -148,7 +148,8 @@ public sealed class Host : IDisposable
         foreach (var component in gameObject.GetComponents<Component>())
         {
             var shown = component is Slider slider ? (withSlider ? slider.value.ToString("0.0", CultureInfo.InvariantCulture) : "")
-                : component is Scrollbar ? "(scrollbar)" : Shown(component);
+                : component is Scrollbar ? "(scrollbar)" : component is Animator animator && animator.lastTrigger != null ? "<" + animator.lastTrigger + ">"
+                : Shown(component);
             if (shown != "")
                 lines.Add(name + ": " + shown);
         }
