@@ -18,7 +18,11 @@ public abstract class SceneTest : IDisposable
         host = new Host(data);
     }
 
-    public void Dispose() => host.Dispose();
+    public void Dispose()
+    {
+        host.Dispose();
+        Directory.Delete(data, true);
+    }
 
     protected static App App => App.instance;
 
