@@ -62,6 +62,12 @@ public static class Scene
         return toggle;
     }
 
+    static void AddButtons(Transform parent, Object target, params (string method, string label)[] buttons)
+    {
+        foreach (var (method, label) in buttons)
+            AddButton(method, parent, label, target, method);
+    }
+
     static InputField AddField(string name, Transform parent, Object target, string method)
     {
         var field = Add<InputField>(name, parent);
@@ -149,9 +155,8 @@ public static class Scene
         menu.flags = languages.Select(code => new FlagDictionary { language = code, flag = Named("flag " + code) }).ToList();
         menu.textureToShare = new Texture2D();
         menu.bundleId = "com.example.tables";
-        foreach (var (method, label) in new[] { ("Learn", "Learn"), ("BeginTest", "Test"), ("Tables", "Tables"), ("Settings", "Settings"),
-            ("Languages", "Languages"), ("Share", "Share"), ("Rate", "Rate"), ("WebLink", "Web page"), ("AppInfo", "About") })
-            AddButton(method, menu.transform, label, menu, method);
+        AddButtons(menu.transform, menu, ("Learn", "Learn"), ("BeginTest", "Test"), ("Tables", "Tables"), ("Settings", "Settings"),
+            ("Languages", "Languages"), ("Share", "Share"), ("Rate", "Rate"), ("WebLink", "Web page"), ("AppInfo", "About"));
 
         var settings = AddPage<Settings>("SETTINGS", pages);
         AddLabel("pageTitle", settings.transform, "Settings");
@@ -246,9 +251,7 @@ public static class Scene
         learnSummary.pageContent.Add(content);
         learnSummary.correctAnswers = AddLabel("correctAnswers", content.transform, "");
         learnSummary.wrongAnswers = AddLabel("wrongAnswers", content.transform, "");
-        AddButton("AnswersList", content.transform, "Answers", learnSummary, "AnswersList");
-        AddButton("RepateTest", content.transform, "Learn again", learnSummary, "RepateTest");
-        AddButton("ReturnBtn", content.transform, "Menu", learnSummary, "ReturnBtn");
+        AddButtons(content.transform, learnSummary, ("AnswersList", "Answers"), ("RepateTest", "Learn again"), ("ReturnBtn", "Menu"));
 
         var testStart = AddPage<TestStart>("TEST START", pages);
         AddLabel("info", testStart.transform, "10 questions, each against the clock");
@@ -281,9 +284,7 @@ public static class Scene
         (testSummary.emptyStar, testSummary.halfStar, testSummary.fullStar) = (EmptyStar, HalfStar, FullStar);
         testSummary.correctAnswers = AddLabel("correctAnswers", testSummary.transform, "");
         testSummary.wrongAnswers = AddLabel("wrongAnswers", testSummary.transform, "");
-        AddButton("AnswersList", testSummary.transform, "Answers", testSummary, "AnswersList");
-        AddButton("RepateTest", testSummary.transform, "Test again", testSummary, "RepateTest");
-        AddButton("ReturnBtn", testSummary.transform, "Menu", testSummary, "ReturnBtn");
+        AddButtons(testSummary.transform, testSummary, ("AnswersList", "Answers"), ("RepateTest", "Test again"), ("ReturnBtn", "Menu"));
 
         var answersPage = AddPage<TestAnswersList>("TEST LISTA ODPOWIEDZI", pages);
         answersPage.pageTitleHolder = AddLabel("pageTitle", answersPage.transform, "");

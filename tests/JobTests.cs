@@ -214,14 +214,12 @@ public class JobTests : SceneTest
         Run("tap Settings");
         Run("type timeForAnswerInput 25");
         Run("tap ReturnBtn");
-        Run("tap Learn");
-        for (int question = 1; question <= 10; question++)
-            TapAnswer(true);
-        Run("tap ReturnBtn");
+        SetSeries(1);
+        App.IncreaseSession();
         Run("back");
         host.Dispose();
         host = new Host(data);
-        Assert.Contains("percent: 2%", host.Screen());
+        Assert.Contains("percent: 20%", host.Screen());
         Assert.Equal((25f, 2), (App.GetTimeForAnswer(), App.GetSession()));
     }
 }

@@ -133,7 +133,6 @@ public class RuleTests : SceneTest
         Assert.Contains("timeForAnswerInput: [12.5]", Run("type timeForAnswerInput 0"));
         Assert.Contains("timeForAnswerInput: [15]", Run("type timeForAnswerInput soon"));
         Assert.Contains("percentToWrittenLearn: [35%]", Run("type percentToWrittenLearn 35%"));
-        Assert.Contains("percentToWrittenLearn: [35%]", Run("type percentToWrittenLearn 35%"));
         Assert.Contains("percentToWrittenLearn: [50%]", Run("type percentToWrittenLearn 80"));
         Assert.Contains("percentToWrittenLearn: [0%]", Run("type percentToWrittenLearn -5"));
         Assert.Contains("percentToWrittenLearn: [20%]", Run("type percentToWrittenLearn some"));

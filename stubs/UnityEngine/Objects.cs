@@ -140,7 +140,7 @@ namespace UnityEngine
         [SerializeField] Vector3 m_Position;
 
         public Vector3 position { get => m_Position; set => m_Position = value; }
-        public Transform parent { get => m_Parent; set => SetParent(value); }
+        public Transform parent => m_Parent;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
