@@ -49,6 +49,7 @@ public class Learn : Page {
         nextButtonText.text = "^next";
         wasAnswered = false;
         animationEnd = false;
+        _wrongAnswers.Clear();
         nextButton.gameObject.SetActive(false);
         // The question must be created before the cubes and answers are built, since both read its
         // factors.

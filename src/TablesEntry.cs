@@ -24,7 +24,7 @@ public class TablesEntry : MonoBehaviour {
 			}
 		}
 
-		for (int i = currentStarNumber; i < stars.Length; i++) {
+		for (int i = currentStarNumber + starsQuantity % 2; i < stars.Length; i++) {
 			stars [i].sprite = emptyStar;
 		}
 	}

@@ -36,13 +36,17 @@ public class Test : Page
 
     private bool wasAnswered = false;
 
+    // Serialized, so a page cloned for the next question still releases a button held down.
+    [SerializeField]
+    private List<Button> _pressed = new List<Button>();
+
     /// <summary>
     /// Event wywoływany podczas aktywowania strony
     /// </summary>
     public void OnEnable()
     {
-        // Gives every answer button the released look: raised 15 units with its shadow at (0,
-        // -15), the reverse of Clicked.
+        // Gives every pressed answer button the released look: raised 15 units with its shadow at
+        // (0, -15), the reverse of Clicked.
         foreach(Button a in availabeAnswers)
         {
             Relesed(a);
@@ -217,6 +221,7 @@ public class Test : Page
     public void Clicked(Button button)
     {
         // Pressed look: lowered 15 units with no shadow. Relesed undoes both.
+        _pressed.Add(button);
         Vector3 pos = button.transform.position;
         pos.y -= 15;
         button.transform.position = pos;
@@ -232,6 +237,8 @@ public class Test : Page
     /// <param name="button"></param>
     public void Relesed(Button button)
     {
+        if (!_pressed.Remove(button))
+            return;
         Vector3 pos = button.transform.position;
         pos.y += 15;
         button.transform.position = pos;

@@ -146,7 +146,11 @@ public class JobTests : SceneTest
     {
         Run("tap BeginTest");
         Assert.Contains("questionNumber: 1 / 10", Run("tap TestQuestion"));
+        var gui = App.transform.parent.GetComponent<GUIManager>();
+        float AnswerHeight() => gui.FindPage("TEST").GetComponent<Test>().availabeAnswers[0].transform.position.y;
+        var height = AnswerHeight();
         TapAnswer(false);
+        Assert.Equal(height, AnswerHeight());
         Assert.Contains("questionNumber: 3 / 10", Run("wait 16"));
         var screen = Run("tap ReturnBtn");
         Assert.Contains(Lines("question: Do you want to stop the test?", "[YesBtn] Stop", "[NoBtn] Continue"), screen);

@@ -109,6 +109,18 @@ public class RuleTests : SceneTest
         Assert.Contains("answerText: 5" + System.Environment.NewLine, Run("tap OnNumberClicked5"));
         Run("tap OnBackspace");
         Assert.Contains("questionCounter: 2 / 10", TypeAnswer(RightAnswer()));
+
+        // A value refused before the page is left is taken on the next visit, where it is right.
+        SetSeries(5);
+        var (first, second) = (App.GetAvailableOperations()[0], App.GetAvailableOperations()[1]);
+        first.series = 1;
+        Run("tap ReturnBtn");
+        Run("tap Learn");
+        TypeAnswer(second.firstFactor * second.secondFactor);
+        (first.series, second.series) = (5, 1);
+        Run("tap ReturnBtn");
+        Run("tap Learn");
+        Assert.Contains("questionCounter: 2 / 10", TypeAnswer(RightAnswer()));
     }
 
     [Fact]
