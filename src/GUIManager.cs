@@ -224,11 +224,10 @@ public class GUIManager : MonoBehaviour
     /// </summary>
     public IEnumerable<Transform> FindChildObjects(string name)
     {
-        var childs = transform.GetComponentsInChildren<Transform>(true);
-        var childQuery = from child in childs
-                         where child.name.Equals(name)
-                         select child;
-        return (childQuery);
+        var children = transform.GetComponentsInChildren<Transform>(true);
+        return from child in children
+               where child.name.Equals(name)
+               select child;
     }
 
     /// <summary>

@@ -366,9 +366,9 @@ public class Settings : Page
 				products.Add (factor1 * factor2);
 			}
 		}
-		var pr = products.Where(productss => productsRange.Contains(productss)).Select(productss => productss);
+		var productsInRange = products.Where(product => productsRange.Contains(product));
 
-		if (pr.Count () == 0) {
+		if (productsInRange.Count () == 0) {
 			return false;
 		}
 

@@ -104,10 +104,7 @@ public class Table : Page {
 	public List<OperationData> GetOperations(int value)
 	{
 		var operations = App.instance.GetCurrentUserProfile ().multiplication;
-		var color = operations.Where (o => o.firstFactor.Equals (value));
-		var colorsList = color.ToList ();
-
-		return colorsList;
+		return operations.Where (o => o.firstFactor.Equals (value)).ToList ();
 	}
 
 	public void ReturnBtn(){
