@@ -172,7 +172,7 @@ public class App : MonoBehaviour
         answeredWrong = false;
     }
 
-    public OperationData GetCurrentOPeration() { return currentOperation; }
+    public OperationData GetCurrentOperation() { return currentOperation; }
     public int GetFirstFactor() { return currentOperation.firstFactor; }
     public int GetSecondFactor() { return currentOperation.secondFactor; }
     public int GetProduct() { return currentOperation.firstFactor * currentOperation.secondFactor; }

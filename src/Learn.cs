@@ -84,7 +84,7 @@ public class Learn : Page {
 
         // Series is used directly as a star index bound; a value above 5 would overrun the stars
         // array.
-        for(int i = 0; i < App.instance.GetCurrentOPeration().series; i++)
+        for(int i = 0; i < App.instance.GetCurrentOperation().series; i++)
         {
             stars[i].sprite = fullStar;
         }
@@ -92,10 +92,10 @@ public class Learn : Page {
 
     void RemovePreviousOperations()
     {
-        var childs = operationHolder.GetComponentsInChildren<Transform>(true);
+        var children = operationHolder.GetComponentsInChildren<Transform>(true);
         // Starts at 1 because index 0 is the holder itself from GetComponentsInChildren.
-        for(int i = 1; i < childs.Length; i++)
-            Destroy(childs[i].gameObject);
+        for(int i = 1; i < children.Length; i++)
+            Destroy(children[i].gameObject);
     }
 
     void PrepareQuestion()
@@ -109,15 +109,15 @@ public class Learn : Page {
               // Both modes use the same operation prefab; only the text differs, e.g. "12 : 3 = "
               // versus "4 x 3 = ".
               var divOp = Instantiate(operations[2], operationHolder);
-              string temp = string.Format("{0} : {1} = ", App.instance.GetProduct(), App.instance.GetSecondFactor());
-              divOp.SetFirstText(temp);
+              string questionText = string.Format("{0} : {1} = ", App.instance.GetProduct(), App.instance.GetSecondFactor());
+              divOp.SetFirstText(questionText);
               operationText = divOp;
               divOp.transform.SetParent(operationHolder);
                 break;
             case Mode.MULTIPLICATION:
               var mulOp = Instantiate(operations[2], operationHolder);
-              temp = string.Format("{0} x {1} = ", App.instance.GetFirstFactor(), App.instance.GetSecondFactor());
-              mulOp.SetFirstText(temp);
+              questionText = string.Format("{0} x {1} = ", App.instance.GetFirstFactor(), App.instance.GetSecondFactor());
+              mulOp.SetFirstText(questionText);
               operationText = mulOp;
               mulOp.transform.SetParent(operationHolder);
                 break;
@@ -160,28 +160,28 @@ public class Learn : Page {
         if (App.instance.GetSecondFactor() != 0)
             for (int i = 0; i < App.instance.GetFirstFactor(); i++)
             {
-                var im = Instantiate(diceImage, cubesHolder);
-                im.sprite = cubes[App.instance.GetSecondFactor() - 1];
+                var cube = Instantiate(diceImage, cubesHolder);
+                cube.sprite = cubes[App.instance.GetSecondFactor() - 1];
             }
     }
 
     private void PrepareWrittenQuestion()
     {
         RemovePreviousOperations();
-        string temp = string.Empty;
+        string questionText = string.Empty;
         switch (App.instance.GetMode())
         {
             case Mode.DIVISION:
                 _instantiatedOperation = Instantiate(writtenOperation, operationHolder);
-                temp = string.Format("{0} : {1} = ", App.instance.GetProduct(), App.instance.GetSecondFactor());
+                questionText = string.Format("{0} : {1} = ", App.instance.GetProduct(), App.instance.GetSecondFactor());
               break;
             case Mode.MULTIPLICATION:
                 _instantiatedOperation = Instantiate(writtenOperation, operationHolder);
-                temp = string.Format("{0} x {1} = ", App.instance.GetFirstFactor(), App.instance.GetSecondFactor());
+                questionText = string.Format("{0} x {1} = ", App.instance.GetFirstFactor(), App.instance.GetSecondFactor());
                 break;
         }
 
-        _instantiatedOperation.SetOperationText(temp);
+        _instantiatedOperation.SetOperationText(questionText);
 
         // Keys go straight to the written operation, while accept is checked here.
         keyboard.backspace = _instantiatedOperation.Backspace;
@@ -259,9 +259,9 @@ public class Learn : Page {
     /// </summary>
     public void Clicked(Button button)
     {
-        var temp = button.transform.position;
-        temp.y -= 15;
-        button.transform.position = temp;
+        var position = button.transform.position;
+        position.y -= 15;
+        button.transform.position = position;
         var shadow = button.gameObject.GetComponent<Shadow>();
         if (shadow != null)
         {
@@ -271,9 +271,9 @@ public class Learn : Page {
 
     public void Relesed(Button button)
     {
-        var temp = button.transform.position;
-        temp.y += 15;
-        button.transform.position = temp;
+        var position = button.transform.position;
+        position.y += 15;
+        button.transform.position = position;
         var shadow = button.gameObject.GetComponent<Shadow>();
         if (shadow != null)
         {

@@ -130,17 +130,17 @@ public class MainMenu : Page
         clickedOption.anchoredPosition = pos;
     }
 
-    public void OptionUp(RectTransform relasedOption)
+    public void OptionUp(RectTransform releasedOption)
     {
-        var pos = relasedOption.anchoredPosition;
-        var shadow = relasedOption.GetComponent<Shadow>();
+        var pos = releasedOption.anchoredPosition;
+        var shadow = releasedOption.GetComponent<Shadow>();
         var effectDistance = shadow.effectDistance;
 
         effectDistance.y = -15;
         shadow.effectDistance = effectDistance;
 
         pos.y += 15;
-        relasedOption.anchoredPosition = pos;
+        releasedOption.anchoredPosition = pos;
     }
 
     public void Rate()

@@ -33,7 +33,7 @@ public class Settings : Page
 	private int productFrom;
 	private int productTo;
 	private int percent;
-	private bool testWirtten;
+	private bool testWritten;
 	private bool loadSettings = true;
 
 	private void LoadSettings ()
@@ -69,7 +69,7 @@ public class Settings : Page
 		}
 
 		testWrittenAnswers.isOn = App.instance.GetTestWriteAnswer ();
-		testWirtten = App.instance.GetTestWriteAnswer ();
+		testWritten = App.instance.GetTestWriteAnswer ();
 		percentToWrittenLearn.text = string.Format("{0}{1}", App.instance.GetLearnWrittenPercent(), "%");
 		percent = App.instance.GetLearnWrittenPercent ();
 	}
@@ -235,7 +235,7 @@ public class Settings : Page
 
 	public void TestWrittenAnswer (Toggle test)
 	{
-		testWirtten = test.isOn;
+		testWritten = test.isOn;
 	}
 
 	public void ChangeWrittenLearnPercent ()
@@ -312,7 +312,7 @@ public class Settings : Page
 				// progress is checked against them.
 				App.instance.FilterAvailabeOperations ();
 				App.instance.SetWrittenLearnPercent (percent);
-				App.instance.SetTestWrittenAnswers (testWirtten);
+				App.instance.SetTestWrittenAnswers (testWritten);
 				App.instance.CheckProgress ();
 				App.instance.Save();
 				ChangePage ("START", AnimationDirection.RIGHT);

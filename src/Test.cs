@@ -90,15 +90,15 @@ public class Test : Page
     /// <summary>
     /// Przygotowuje miejsce na pytanie
     /// </summary>
-    private void PrepareQuetion()
+    private void PrepareQuestion()
     {
         App.instance.CreateQuestion();
-        Transform[] allChildrens = questionHolder.GetComponentsInChildren<Transform>(true);
+        Transform[] children = questionHolder.GetComponentsInChildren<Transform>(true);
         // Starts at 1 because index 0 of GetComponentsInChildren is questionHolder itself;
         // destroying it would remove the holder.
-        for (int i = 1; i < allChildrens.Length; i++)
+        for (int i = 1; i < children.Length; i++)
         {
-            Destroy(allChildrens[i].gameObject);
+            Destroy(children[i].gameObject);
         }
     }
     /// <summary>
@@ -106,7 +106,7 @@ public class Test : Page
     /// </summary>
     private void CreateQuestion()
     {
-        PrepareQuetion();
+        PrepareQuestion();
         switch (App.instance.GetMode())
         {
             case Mode.DIVISION:
@@ -132,7 +132,7 @@ public class Test : Page
 
     private void CreateQuestionWritten()
     {
-        PrepareQuetion();
+        PrepareQuestion();
         string operationText = string.Empty;
         switch (App.instance.GetMode())
         {
@@ -173,14 +173,14 @@ public class Test : Page
         {
             // Local copy for the closure; capturing i itself would hand every button the final
             // loop value.
-            int temp = i;
+            int index = i;
             availabeAnswers[i].gameObject.SetActive(true);
                 Text testText = availabeAnswers[i].GetComponentInChildren<Text>();
                 if (testText != null)
                 {
                     testText.text = App.instance.GetAvailableAnswers()[i].ToString();
                 }
-            availabeAnswers[i].onClick.AddListener(delegate { Answer(temp); });
+            availabeAnswers[i].onClick.AddListener(delegate { Answer(index); });
         }
     }
     /// <summary>

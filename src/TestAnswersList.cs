@@ -69,10 +69,10 @@ public class TestAnswersList : Page
         scrollbar.gameObject.SetActive(false);
         answersList.verticalNormalizedPosition = 0.5f;
 
-        int i3;
-        for (i3 = 0; i3 < App.instance.GetAnswersList().Count; i3++)
+        int answerIndex;
+        for (answerIndex = 0; answerIndex < App.instance.GetAnswersList().Count; answerIndex++)
         {
-            if (App.instance.GetAnswersList()[i3].isCorrect)
+            if (App.instance.GetAnswersList()[answerIndex].isCorrect)
             {
                 answerEntry = correctAnswerEntry;
             }
@@ -85,20 +85,20 @@ public class TestAnswersList : Page
             Text answerText = singleAnswer.GetComponentInChildren<Text>();
             if (answerText != null)
             {
-                answerText.text = App.instance.GetAnswersList()[i3].answerText;
+                answerText.text = App.instance.GetAnswersList()[answerIndex].answerText;
             }
             answers.Add(singleAnswer);
             // Separators go only between rows; three answers give five children.
-            if (i3 != App.instance.GetAnswersList().Count - 1)
+            if (answerIndex != App.instance.GetAnswersList().Count - 1)
             {
                 Transform sep = Instantiate(separator, answersHolder);
                 sep.SetParent(answersHolder);
                 answers.Add(sep);
             }
         }
-        // After the loop i3 equals the number of answers; scrolling is switched on only for 11 or
-        // more.
-        if (i3 > 10)
+        // After the loop answerIndex equals the number of answers; scrolling is switched on only for
+        // 11 or more.
+        if (answerIndex > 10)
         {
             answersList.vertical = true;
             scrollbar.gameObject.SetActive(true);

@@ -29,28 +29,28 @@ public class TestSummary : Page
 
     private void CreateStars()
     {
-        int filedStars = 0;
+        int filledStars = 0;
         float fullStars;
-        float halfSrar;
+        float halfStars;
 
-        // A half star is drawn only when halfSrar is exactly 1.
-        App.instance.GetStarsQuantity(out fullStars, out halfSrar);
+        // A half star is drawn only when halfStars is exactly 1.
+        App.instance.GetStarsQuantity(out fullStars, out halfStars);
 
         // starsHolder needs room for the full stars plus one half star; 2 full and 1 half fill
         // slots 0 and 1 full and slot 2 half.
         for (int i = 0; i < fullStars; i++)
         {
             starsHolder[i].sprite = fullStar;
-            filedStars++;
+            filledStars++;
         }
 
-        if (halfSrar == 1)
+        if (halfStars == 1)
         {
-            starsHolder[filedStars].sprite = halfStar;
-            filedStars++;
+            starsHolder[filledStars].sprite = halfStar;
+            filledStars++;
         }
 
-        for (int i = filedStars; i < starsHolder.Count - filedStars; i++)
+        for (int i = filledStars; i < starsHolder.Count - filledStars; i++)
         {
             starsHolder[i].sprite = emptyStar;
         }

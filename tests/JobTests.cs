@@ -111,7 +111,7 @@ public class JobTests : SceneTest
     {
         var screen = Run("tap Learn");
         Assert.Contains("questionCounter: 1 / 10", screen);
-        var first = App.GetCurrentOPeration();
+        var first = App.GetCurrentOperation();
         screen = TapAnswer(false);
         Assert.Contains("<wrongAnswer>", screen);
         Assert.Contains("questionCounter: 1 / 10", screen);

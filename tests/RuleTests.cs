@@ -14,7 +14,7 @@ public class RuleTests : SceneTest
         App.StartLearn();
         App.CreateRandom();
         App.CreateQuestion(true);
-        var operation = App.GetCurrentOPeration();
+        var operation = App.GetCurrentOperation();
         operation.series = 3;
         App.CreateAnswers(4);
         int wrong = App.GetAvailableAnswers().FindIndex(a => a != RightAnswer());
@@ -26,7 +26,7 @@ public class RuleTests : SceneTest
         Assert.False(App.GetAnswersList().Single().isCorrect);
 
         App.CreateQuestion(true);
-        var next = App.GetCurrentOPeration();
+        var next = App.GetCurrentOperation();
         next.series = 4;
         Assert.True(App.CheckLearnWrittenAnswer(RightAnswer()));
         Assert.True(App.CheckLearnWrittenAnswer(RightAnswer()));
@@ -44,7 +44,7 @@ public class RuleTests : SceneTest
         for (int question = 0; question < 5; question++)
         {
             App.CreateQuestion(true);
-            Assert.Same(left, App.GetCurrentOPeration());
+            Assert.Same(left, App.GetCurrentOperation());
         }
     }
 
