@@ -37,7 +37,7 @@ public class Languages : Page
             lang.checkmark.gameObject.SetActive(false);
 
         // The button string must equal a LanguageCode member name exactly, or Enum.Parse throws.
-        Honeti.I18N.instance.setLanguage((LanguageCode) System.Enum.Parse(typeof(LanguageCode), langCode));
+        I18N.instance.setLanguage((LanguageCode) System.Enum.Parse(typeof(LanguageCode), langCode));
 
         var query = from check in checkmarks
                     where check.languageCode.Equals(I18N.instance.gameLang)

@@ -72,9 +72,8 @@ public class Learn : Page {
 
         LoadStars();
         sessionNumber.text = string.Format("{0}", App.instance.GetSession());
-        // The counter is zero-based, so one is added; the total of 10 is fixed here regardless of
-        // GetNumberOfLearnQuestions.
-        questionCounter.text = string.Format("{0} / {1}", App.instance.GetQuestionsCounter() + 1, 10);
+        // The counter is zero-based, so one is added.
+        questionCounter.text = string.Format("{0} / {1}", App.instance.GetQuestionsCounter() + 1, App.instance.GetNumberOfLearnQuestions());
     }
 
     void LoadStars()

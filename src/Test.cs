@@ -110,10 +110,9 @@ public class Test : Page
         switch (App.instance.GetMode())
         {
             case Mode.DIVISION:
-                Operation divisionQuestion;
                 // Both modes use the prefab at index 2, so operations needs at least three
                 // entries.
-                divisionQuestion = Instantiate(operations[2], questionHolder);
+                Operation divisionQuestion = Instantiate(operations[2], questionHolder);
                 // Division is shown as product : second factor; a product of 12 and a factor of 4
                 // give "12 : 4 = ".
                 string divisionText = string.Format("{0} : {1} = ", App.instance.GetProduct(), App.instance.GetSecondFactor());
@@ -121,8 +120,7 @@ public class Test : Page
                 divisionQuestion.transform.SetParent(questionHolder);
                 break;
             case Mode.MULTIPLICATION:
-                Operation multiplicationQuestion;
-                multiplicationQuestion = Instantiate(operations[2], questionHolder);
+                Operation multiplicationQuestion = Instantiate(operations[2], questionHolder);
                 string multiplicationText = string.Format("{0} x {1} = ", App.instance.GetFirstFactor(), App.instance.GetSecondFactor());
                 multiplicationQuestion.SetFirstText(multiplicationText);
                 multiplicationQuestion.transform.SetParent(questionHolder);
