@@ -134,10 +134,10 @@ public class GUIManager : MonoBehaviour
         }
         else
         {
-            GameObject findPage = FindPage(pageName);
-            if (findPage != null)
+            GameObject foundPage = FindPage(pageName);
+            if (foundPage != null)
             {
-                nextPage = findPage.GetComponent<Page>();
+                nextPage = foundPage.GetComponent<Page>();
                 nextPage.RemoveAllEvents();
             }
             else
